@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class BoltDestroy : MonoBehaviour {
+
+	public float boltTime;
+	float x;
+	public float boltDamage=3;
+
+	//the laser bolt will destroy itself 
+	void Update()  {
+		x = x + Time.deltaTime;
+		// Lifetime in seconds; a bolt that hits nothing is removed once it has lived longer than
+		// boltTime.
+		if (x > boltTime) {
+			Destroy (gameObject);
+		}
+	}  
+
+	//stopping the laserBolt
+	 void OnCollisionEnter (Collision collision){
+		// Only objects with a Damage method take harm; DontRequireReceiver lets bolts hit walls
+		// without errors.
+		collision.transform.SendMessage ("Damage", boltDamage, SendMessageOptions.DontRequireReceiver);
+		Destroy(gameObject);
+	} 
+}

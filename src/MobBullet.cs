@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class MobBullet : MonoBehaviour {
+	
+	public float boltTime;
+	float x;
+	public float mobDamage=3;
+	
+	//the laser bolt will destroy itself 
+	void Update()  {
+		x = x + Time.deltaTime;
+		if (x > boltTime) {
+			Destroy (gameObject);
+		}
+	}  
+	
+	//stopping the laserBolt
+	void OnCollisionEnter (Collision collision){
+		// The hit object needs a PlayerDamage method to lose health; anything else only destroys
+		// the bullet.
+		collision.transform.SendMessage ("PlayerDamage", mobDamage, SendMessageOptions.DontRequireReceiver);
+		Destroy(gameObject);
+	}
+}
