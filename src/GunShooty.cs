@@ -6,6 +6,7 @@ public class GunShooty : MonoBehaviour {
 	public LayerMask layerMask = -1;
 	
 	public float fireRate;
+	public float recoil = 0.1f;
 	private float fireRateTimer;
 
 	void Update () {
@@ -45,5 +46,7 @@ public class GunShooty : MonoBehaviour {
 	}
 
 	void GunRecoil(){
+		//pushing the player back against the aim
+		transform.parent.GetComponent<CharacterController>().Move(transform.forward * -recoil);
 	}
 }
