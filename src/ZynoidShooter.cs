@@ -46,8 +46,7 @@ public class ZynoidShooter : MonoBehaviour {
 		if (shootTimer >= shootRate) {
 			mobFire ();
 		}
-		// Turns only around the vertical axis so the shot fired along transform.forward stays
-		// level.
+		// Turns only around the vertical axis to face the player.
 		transform.LookAt (new Vector3(target.x,transform.position.y,target.z));
 
 		//mob movement
@@ -65,7 +64,7 @@ public class ZynoidShooter : MonoBehaviour {
 		Rigidbody clone;
 			clone = Instantiate(mobShot, transform.position, Quaternion.LookRotation(target-transform.position)) as Rigidbody;
 			// VelocityChange ignores the bullet's mass, so every shot leaves at bulletSpeed.
-			clone.AddForce(transform.forward * bulletSpeed, ForceMode.VelocityChange);
+			clone.AddForce(clone.transform.forward * bulletSpeed, ForceMode.VelocityChange);
 		shootTimer = 0;
 	}
 	

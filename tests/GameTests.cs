@@ -10,7 +10,7 @@ public class GameTests {
 	static Vector3 Position { get { return Player.transform.position; } }
 
 	static T Find<T>() where T : Component {
-		return Engine.objects.Find(o => o.GetComponent<T>() != null).GetComponent<T>();
+		return Engine.objects.FindLast(o => o.GetComponent<T>() != null).GetComponent<T>();
 	}
 
 	// The arena after its first frame, its spawner held back so that a test places the mobs.
@@ -162,6 +162,9 @@ public class GameTests {
 		Game.Play("20");
 		Assert.Equal(1, Game.Count<MobBullet>());
 		AssertFlies<MobBullet>(new Vector3(-3, 0, -4));
+		Place<ZynoidShooter>(-4, 3).shootRate = 0;
+		Game.Play("1");
+		AssertFlies<MobBullet>(new Vector3(4, 0, -3));
 	}
 
 	[Fact]
