@@ -3,15 +3,15 @@ using UnityEngine;
 public class BoltDestroy : MonoBehaviour {
 
 	public float boltTime;
-	float x;
+	float timer;
 	public float boltDamage=3;
 
 	//the laser bolt will destroy itself 
 	void Update()  {
-		x = x + Time.deltaTime;
+		timer = timer + Time.deltaTime;
 		// Lifetime in seconds; a bolt that hits nothing is removed once it has lived longer than
 		// boltTime.
-		if (x > boltTime) {
+		if (timer > boltTime) {
 			Destroy (gameObject);
 		}
 	}  

@@ -3,13 +3,13 @@ using UnityEngine;
 public class MobBullet : MonoBehaviour {
 	
 	public float boltTime;
-	float x;
+	float timer;
 	public float mobDamage=3;
 	
 	//the laser bolt will destroy itself 
 	void Update()  {
-		x = x + Time.deltaTime;
-		if (x > boltTime) {
+		timer = timer + Time.deltaTime;
+		if (timer > boltTime) {
 			Destroy (gameObject);
 		}
 	}  
