@@ -41,11 +41,11 @@ public class PlayerMovement : MonoBehaviour {
 			moveDirection.z=Mathf.Lerp(moveDirectionGroundOld.z, moveDirection.z, groundAccel);
 
 			//Stick to ground code, detects raycast 
-			Vector3 block = transform.TransformDirection(Vector3.up * -1);
+			Vector3 down = transform.TransformDirection(Vector3.up * -1);
 			Vector3 rayStart = new Vector3(transform.position.x, transform.position.y - controller.height / 2, transform.position.z);
 			// A strong downward push while ground is within 1 unit keeps the controller grounded
 			// going down slopes and steps.
-			if (Physics.Raycast(rayStart, block, 1.0f)) {
+			if (Physics.Raycast(rayStart, down, 1.0f)) {
 				moveDirection.y -= 100.0f;
 			}
 		} else {
