@@ -27,11 +27,9 @@ public class ZynoidSpawner : MonoBehaviour {
 		if (spawnTimer > spawnRate) {
 			spawnTimer = 0;
 			if (randomInt > shooterRate) {
-				GameObject clone;     
-				clone = Instantiate (zynoidShooter, transform.position, transform.rotation) as GameObject;
+				Instantiate (zynoidShooter, transform.position, transform.rotation);
 			} else {
-				GameObject clone;
-				clone = Instantiate (zynoid, transform.position, transform.rotation) as GameObject;
+				Instantiate (zynoid, transform.position, transform.rotation);
 			}
 		} 
 
