@@ -23,9 +23,9 @@ public class GunShooty : MonoBehaviour {
 
 	void GunFire (){
 		Transform targeter = transform.Find("Targeter");
-		Transform player = transform.parent.GetComponent<Transform> ();
-		Transform gun = player.transform.Find ("Gun");
-		Vector3 gunPos = gun.transform.position;
+		Transform player = transform.parent;
+		Transform gun = player.Find ("Gun");
+		Vector3 gunPos = gun.position;
 		RaycastHit hit;
 		
 		Ray centerRay = new Ray(transform.position, transform.forward);
@@ -38,7 +38,7 @@ public class GunShooty : MonoBehaviour {
 			clone.AddForce(dir.normalized * bulletSpeed, ForceMode.Impulse);
 		} else {
 			// With nothing under the crosshair, fall back to the Targeter child as the aim point.
-			Vector3 dir = targeter.transform.position - gunPos;
+			Vector3 dir = targeter.position - gunPos;
 			Rigidbody clone;
 			clone = Instantiate(laserBolt, gunPos, Quaternion.LookRotation(dir)) as Rigidbody;
 			clone.AddForce(dir.normalized * bulletSpeed, ForceMode.Impulse);
